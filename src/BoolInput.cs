@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum BoolInput
+{
+    RIGHT,
+    LEFT,
+    JUMP,
+    FOCUS,
+    UP,
+    DOWN,
+    SWAP
+}
