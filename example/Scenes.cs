@@ -112,6 +112,7 @@ public static class Scenes
 		GameObject healthBar = Ui("EnemyHealthBar", 0, 0, 40, 3);
 		healthBar.AddComponent<Image>();
 		Ui("Bar", 0, 0, 40, 3, healthBar.transform).AddComponent<Image>();
+		healthBar.SetActive(false); // Shown by Enemy.Update
 		Engine.AddAsset("Prefabs/EnemyHealthBar", healthBar);
 
 		GameObject explosion = Prefab("Explosion", -1, 0.6f, (0.5f, "DoDestroy"));
