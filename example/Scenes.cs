@@ -87,10 +87,10 @@ public static class Scenes
 		{
 			Level(60);
 			Crate(3);
-			MissileTurret missileTurret = Enemy<MissileTurret>(20, 1, RigidbodyType2D.Static).GetComponent<MissileTurret>();
+			MissileTurret missileTurret = Enemy<MissileTurret>(20, 1, RigidbodyType2D.Static, 3).GetComponent<MissileTurret>();
 			missileTurret.fireRate = 3;
 			missileTurret.attackRange = 8;
-			MortarTurret mortarTurret = Enemy<MortarTurret>(36, 1, RigidbodyType2D.Static).GetComponent<MortarTurret>();
+			MortarTurret mortarTurret = Enemy<MortarTurret>(36, 1, RigidbodyType2D.Static, 3).GetComponent<MortarTurret>();
 			mortarTurret.fireRate = 2.5f;
 			mortarTurret.firePower = 8;
 			mortarTurret.attackRange = 10;
@@ -226,10 +226,10 @@ public static class Scenes
 		crate.AddComponent<DynamicOnSwap>();
 	}
 
-	// An enemy standing on the ground, with its Animator
-	static GameObject Enemy<T>(float x, float height, RigidbodyType2D bodyType) where T : Enemy
+	// An enemy standing at that height, with its Animator
+	static GameObject Enemy<T>(float x, float height, RigidbodyType2D bodyType, float y = 0) where T : Enemy
 	{
-		GameObject enemy = Solid(typeof(T).Name, x, height / 2, 1, height);
+		GameObject enemy = Solid(typeof(T).Name, x, y + height / 2, 1, height);
 		enemy.AddComponent<Rigidbody2D>().bodyType = bodyType;
 		enemy.AddComponent<Animator>();
 		enemy.AddComponent<Swappable>();

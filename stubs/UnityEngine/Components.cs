@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: rendering, animation, audio and UI components. Nothing is drawn or
 // heard: the host prints what they hold, and each clip played is logged by name.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -81,18 +82,20 @@ namespace UnityEngine
 			foreach (Clip clip in clips.FindAll(c => c.parameter == parameter))
 			{
 				playing.RemoveAll(p => p.clip == clip);
-				if (!clip.loop || parameters[parameter] is true) playing.Add((clip, 0));
+				if (!clip.loop || parameters.GetValueOrDefault(parameter) is true) playing.Add((clip, 0));
 			}
 		}
 
 		internal void Advance(float deltaTime)
 		{
-			for (int i = playing.Count - 1; i >= 0; i--)
+			foreach (var (clip, from) in playing.ToList())
 			{
-				var (clip, from) = playing[i];
 				float to = from + deltaTime * speed;
-				playing[i] = (clip, to >= clip.length ? 0 : to);
-				if (to >= clip.length && !clip.loop) playing.RemoveAt(i);
+				int index = playing.IndexOf((clip, from));
+				if (index < 0) continue; // restarted by an event
+				if (to < clip.length) playing[index] = (clip, to);
+				else if (clip.loop) playing[index] = (clip, 0);
+				else playing.RemoveAt(index);
 				foreach (var (time, method) in clip.events)
 				{
 					if (time >= from && time < to) Engine.SendAll(gameObject, method);
