@@ -50,7 +50,7 @@ namespace UnityEngine
 
 		public Transform transform { get; private set; }
 
-		public GameObject(string name = "New Game Object")
+		public GameObject(string name)
 		{
 			this.name = name;
 			transform = AddComponent<Transform>();
