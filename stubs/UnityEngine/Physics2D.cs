@@ -92,13 +92,14 @@ namespace UnityEngine
 			}
 
 			List<Collider2D> colliders = live.SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+			Rigidbody2D[] bodies = colliders.Select(c => c.body).ToArray();
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < colliders.Count; i++)
 			{
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					Collider2D a = colliders[i], b = colliders[j];
-					Rigidbody2D bodyA = a.body, bodyB = b.body;
+					Rigidbody2D bodyA = bodies[i], bodyB = bodies[j];
 					if (bodyA == bodyB || !Moves(bodyA) && !Moves(bodyB)) continue;
 
 					Bounds boundsA = a.bounds, boundsB = b.bounds;
