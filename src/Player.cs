@@ -241,8 +241,8 @@ public class Player : MonoBehaviour, IDamageable
 						// Calculate direction from self or selected
 						Vector2 currentTargetDirection =
 							selectedSwappable ? 
-							(Vector2)(swappablesInRange[i].transform.position - selectedSwappable.transform.position) :
-							(Vector2)(swappablesInRange[i].transform.position - transform.position);
+							swappablesInRange[i].transform.position - selectedSwappable.transform.position :
+							swappablesInRange[i].transform.position - transform.position;
 
 						// Check if outside target angle
 						float angleBetweenTargetDirections = Vector2.Angle(aimDirection, currentTargetDirection);
